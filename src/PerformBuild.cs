@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no members besides a parameterless constructor.
+/// </summary>
+public class PerformBuild
+{
+	public PerformBuild ()
+	{
+	}
+}
