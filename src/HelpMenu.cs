@@ -150,10 +150,12 @@ public class HelpMenu : MenuWindow
                 ShowBuffInfoPageOnly = false;
                 IsVisible = false;
             }
-
-            // On the paged help this advances one entry; after the last entry the index moves past
-            // the array's end.
-            _helpTextToShow++;
+            else
+            {
+                // On the paged help this advances one entry; the last page is drawn with the
+                // helpers layout, whose button restarts at the first entry.
+                _helpTextToShow++;
+            }
         }
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();

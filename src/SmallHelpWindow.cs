@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using PaperPlane.GUI;
-using PaperPlane.Util;
 
 public abstract class SmallHelpWindow : MonoBehaviour {
 	#region Public Variables
