@@ -47,7 +47,7 @@ public static class Program
 	/// <summary>Runs frames, 60 a second, then prints the last frame's screen.</summary>
 	public static void Run(float seconds)
 	{
-		for (int i = 0; i < seconds * 60; i++)
+		for (int i = 0; i < Math.Round(seconds * 60); i++)
 		{
 			EngineHost.Frame(1f / 60);
 		}

@@ -27,10 +27,17 @@ namespace Facebook
 			}
 		}
 
-		/// <summary>A GET of an unknown URL answers an error, with the error's body as its text.</summary>
+		/// <summary>
+		/// Calls need a session. A GET of an unknown URL answers an error, with the error's body as
+		/// its text.
+		/// </summary>
 		internal static FBResult Answer(HttpMethod method, string url, string data)
 		{
 			string body;
+			if (!FB.IsLoggedIn)
+			{
+				return new FBResult(null, "No Facebook session");
+			}
 			if (method != HttpMethod.GET)
 			{
 				Debug.Log(string.Format("Graph {0} {1} {2}", method, url, data));
