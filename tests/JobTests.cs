@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Facebook;
 using UnityEngine;
 using Xunit;
 
@@ -52,10 +53,12 @@ public class JobTests : GameTest
 		StartLoggedIn();
 		Frames(290);
 		Log.GetStringBuilder().Clear();
+		GraphServer.Entries["me/apprequests"] = "{\"data\":[]}";
 
 		Frames(10);
 
 		Assert.Contains("Graph batch: GET 101/clearitapp:beat", Log.ToString());
+		Assert.Equal(0, Game.GetComponent<FacebookGameMetadata>().GetNumberOfRequests());
 	}
 
 	[Fact]

@@ -24,7 +24,7 @@ public static class FB
 		IsLoggedIn = true;
 		UserId = me["id"].ToString();
 		AccessToken = "token-" + Guid.NewGuid().ToString("N");
-		callback(new FBResult(Json.Serialize(new Dictionary<string, object> { { "user_id", UserId }, { "access_token", AccessToken } }), null));
+		callback(new FBResult(GraphServer.Entries["me"], null));
 	}
 
 	public static void Logout()

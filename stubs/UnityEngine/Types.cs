@@ -137,13 +137,11 @@ namespace UnityEngine
 
 	public enum TextClipping
 	{
-		Overflow,
 		Clip
 	}
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
