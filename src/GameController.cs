@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using Facebook;
 using Facebook.MiniJSON;
 using UnityEngine;
 
