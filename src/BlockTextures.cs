@@ -17,6 +17,7 @@ public class BlockTextures : MonoBehaviour {
 	#endregion
 	#region monobehaviour
 	private static Texture2D [] _cyanBlockTextures = null;
+	private static System.Random Randomizer = new System.Random((int)System.DateTime.Now.Ticks);
 	private void Start()
 	{
 		
@@ -41,9 +42,8 @@ public class BlockTextures : MonoBehaviour {
 	/// </summary>
 	public Texture2D GetBlockTexture(int color)
 	{
-		// A new Random is seeded from the clock on every call, so calls made within the same tick
-		// get the same seed and pick the same index.
-		System.Random Randomizer = new System.Random((int)System.DateTime.Now.Ticks);
+		// One Random serves every call, so calls made within the same tick still pick different
+		// indexes.
 			
 		
 		if( color == 1)

@@ -8,16 +8,17 @@ public class CompletedLevel
 {
 
     public IList<string> _fbUserIds = new List<string>();
+    private readonly IDictionary<string, string> _scoreFbIds = new Dictionary<string, string>();
 
     /// <summary>
     /// ScoreFacebookId is kept from whoever created this entry, even when other users are added
-    /// later.
+    /// later; each user's own score id is kept by GetScoreFacebookId.
     /// </summary>
     public CompletedLevel(int score, string fbUid, string scoreFbId)
     {
         ScoreFacebookId = scoreFbId;
         Score = score;
-        Add(fbUid);
+        Add(fbUid, scoreFbId);
     }
 
     public string ScoreFacebookId {
@@ -33,9 +34,15 @@ public class CompletedLevel
         get { return _fbUserIds; }
     }
 
-    public void Add(string fbUserId)
+    public void Add(string fbUserId, string scoreFbId)
     {
         _fbUserIds.Add(fbUserId);
+        _scoreFbIds[fbUserId] = scoreFbId;
+    }
+
+    public string GetScoreFacebookId(string fbUserId)
+    {
+        return _scoreFbIds[fbUserId];
     }
 
     public void RemoveFbUser(string fbUserId)

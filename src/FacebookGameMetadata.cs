@@ -106,7 +106,7 @@ public class FacebookGameMetadata : MonoBehaviour
                     {
                         // The current user's superseded score is queued for deletion on the
                         // server.
-                        _fbBatchExecutor.Add(completedLevel.ScoreFacebookId, HttpMethod.DELETE);
+                        _fbBatchExecutor.Add(completedLevel.GetScoreFacebookId(fbUserId), HttpMethod.DELETE);
                     }
                 }
             }
@@ -130,7 +130,7 @@ public class FacebookGameMetadata : MonoBehaviour
     {
         if (scores.ContainsKey(score))
         {
-            scores[score].Add(fbUserId);
+            scores[score].Add(fbUserId, scoreFbId);
         }
         else
         {

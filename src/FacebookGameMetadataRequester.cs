@@ -135,8 +135,9 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 								else if (dictNode.ContainsKey("id"))
 								{
 									// Entries that already carry the score are credited to the
-									// current player, whatever from says.
-									this.ParseClearItAppLevelObject(FB.UserId, level, dictNode["id"] as string);
+									// user in from, or to the current player for their own
+									// objects, which have no from.
+									this.ParseClearItAppLevelObject(string.IsNullOrEmpty(fbUserId) ? FB.UserId : fbUserId, level, dictNode["id"] as string);
 								}
 							}
 						}

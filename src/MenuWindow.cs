@@ -39,9 +39,9 @@ public abstract class MenuWindow : MonoBehaviour
 
     public bool IsVisible {
         get { return _isVisible; }
-        // Any change restarts the animation in the new direction; progress is not reset, so a
-        // reversal mid-slide continues from the current progress value.
-        set { _isVisible = value; _isReversing = !_isVisible; if (!_isAnimating) _isAnimating = true; }
+        // Any change restarts the animation in the new direction; a reversal mid-slide mirrors the
+        // progress, so the window turns back from where it is.
+        set { if (_isAnimating && _isReversing == value) progress = 1 - progress; _isVisible = value; _isReversing = !_isVisible; if (!_isAnimating) _isAnimating = true; }
     }
 
     public bool IsVisibleOrAnimating

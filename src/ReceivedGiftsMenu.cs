@@ -133,8 +133,12 @@ public class ReceivedGiftsMenu : MenuWindow
                     if (giftDataDictionary != null)
                     {
                         // The helper is granted only in the callback once the delete request to
-                        // Facebook returns, and it is granted whatever the result.
+                        // Facebook returns, and only when it succeeded.
                         FB.API(req.RequestId, HttpMethod.DELETE, result => {
+                            if (!string.IsNullOrEmpty(result.Error))
+                            {
+                                return;
+                            }
                             int gift = Convert.ToInt32(giftDataDictionary["gift"]);
                             if (gift == 0)
                             {

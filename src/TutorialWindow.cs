@@ -91,6 +91,7 @@ public class TutorialWindow : SmallHelpWindow
 	private void MoveToPart2()
 	{
 		_messages = this._messagesPart2;
+		_messageIndex = 0;
 		this.IsVisible = true;
 	}
 
@@ -98,6 +99,7 @@ public class TutorialWindow : SmallHelpWindow
 	{
 		_isOnFinalPart = true;
 		_messages = this._messagesPart3;
+		_messageIndex = 0;
 		this.IsVisible = true;
 	}
 

@@ -59,12 +59,14 @@ public class FacebookTests : GameTest
 	[Fact]
 	public void CurrentUsersBetterScoreDeletesTheOldOneAndUpdatesProgressAndTopScore()
 	{
+		_metadata.AddScore(10, "101", "Hard", 4, "friend");
 		_metadata.AddScore(10, "100", "Hard", 4, "old");
 		_metadata.AddScore(20, "100", "Hard", 4, "new");
 		Execute();
 		Frames(1);
 
 		Assert.Contains("Graph batch: DELETE old", Log.ToString());
+		Assert.DoesNotContain("DELETE friend", Log.ToString());
 		Assert.Equal(2, _scoreUpdates);
 		PlayerPreferences preferences = new PlayerPreferences();
 		Assert.Equal(20, preferences.GetTopScoreForLevel(DifficultyMapper.HARD_DIFFICULTY, 4));
@@ -188,6 +190,8 @@ public class FacebookGameMetadataRequesterTests : GameTest
 	[Fact]
 	public void BeatActionsOwnObjectsAndNextPagesAreCreditedToTheirUsers()
 	{
+		GraphServer.Entries["102/clearitapp:beat?limit=500&fields=data,from"] = "{\"data\":[{\"id\":\"603\",\"from\":{\"id\":\"102\"},\"data\":{\"px_level\":3,\"px_score\":70,\"px_difficulty\":\"Hard\"}}," +
+			"{\"id\":\"602\",\"from\":{\"id\":\"102\"},\"data\":{\"level\":{\"id\":\"702\"}}}]}";
 		StartLoggedIn();
 		FacebookGameMetadata metadata = Game.GetComponent<FacebookGameMetadata>();
 
@@ -196,6 +200,7 @@ public class FacebookGameMetadataRequesterTests : GameTest
 		Assert.Equal(new[] { "100", "101" }, easyLevel1[1500].FbUserIds);
 		Assert.Equal(new[] { "102" }, easyLevel1[1100].FbUserIds);
 		Assert.Equal(new[] { "101" }, metadata.GetFriendsWhoHaveCompletedLevel(2, DifficultyMapper.MEDIUM_DIFFICULTY)[950].FbUserIds);
+		Assert.Equal(new[] { "102" }, metadata.GetFriendsWhoHaveCompletedLevel(3, DifficultyMapper.HARD_DIFFICULTY)[70].FbUserIds);
 		Assert.Contains("GET 101/clearitapp:beat?limit=500&fields=data,from&after=NjAw", Log.ToString());
 
 		Log.GetStringBuilder().Clear();

@@ -33,6 +33,13 @@ public class JobTests : GameTest
 
 		Tap("Forward");
 		Assert.Equal(new[] { "[1] Menu", "[2] Gifts" }, Shown);
+
+		EngineHost.Reset();
+		Start(seenHelp: false);
+		Tap("Forward");
+		Game.GetComponent<TutorialWindow>().MoveToNextPart();
+		Frames(1);
+		Assert.Contains("Clearing blocks earns points! The more blocks you clear together, the higher the score.", Shown);
 	}
 
 	[Fact]
