@@ -111,7 +111,7 @@ public class Appearance : MonoBehaviour
 		{
 			// Space left for the grid below the buff buttons and one padding. For example, 1136 -
 			// 212 - 16 = 908 on a 640x1136 screen.
-			return (float)this.ScreenHeight - (float)this.BuffButtonHeight - (float)this.Padding;
+			return this.ScreenHeight - this.BuffButtonHeight - this.Padding;
 		}
 	}
 	public int ScreenWidth
@@ -186,20 +186,20 @@ public class Appearance : MonoBehaviour
 			this.ScreenWidth = Screen.width;
 			this.ScreenHeight = Screen.height;
 			this.NumberOfButtonsPerRow = 4;
-			Texture2D texture2D = Resources.Load("back") as Texture2D;
+			Texture2D backTexture = Resources.Load("back") as Texture2D;
 			this.NavigationButtonWidth = this.ScreenWidth / 5;
 			// Keeps the back image's aspect ratio at one fifth of the screen width. Heights above
 			// an eighth of the screen are shrunk to 65%, which may still exceed that limit.
-			this.NavigationButtonHeight = this.NavigationButtonWidth * texture2D.height / texture2D.width;
+			this.NavigationButtonHeight = this.NavigationButtonWidth * backTexture.height / backTexture.width;
 			if (this.NavigationButtonHeight > this.ScreenHeight / 8)
 			{
-				this.NavigationButtonHeight = (int)((float)this.NavigationButtonHeight * 0.65f);
+				this.NavigationButtonHeight = (int)(this.NavigationButtonHeight * 0.65f);
 			}
-			Texture2D texture2D2 = Resources.Load("changecolour") as Texture2D;
-			this.BuffButtonWidth = (int)((float)this.NavigationButtonWidth * 0.9f);
+			Texture2D changeColourTexture = Resources.Load("changecolour") as Texture2D;
+			this.BuffButtonWidth = (int)(this.NavigationButtonWidth * 0.9f);
 			// Buff buttons are 90% of the navigation width and keep the changecolour image's
 			// aspect ratio.
-			this.BuffButtonHeight = this.BuffButtonWidth * texture2D2.height / texture2D2.width;
+			this.BuffButtonHeight = this.BuffButtonWidth * changeColourTexture.height / changeColourTexture.width;
 			this.Padding = this.ScreenWidth / 40;
 			// Only these styles are cleared on a resize. The lock, text, pause and window styles
 			// keep the sizes from the first screen they were built for.
@@ -213,8 +213,7 @@ public class Appearance : MonoBehaviour
 			this.CurrentLevelButtonStyle = null;
 			this.LockedLevelButtonStyle = null;
 			this.StoneButtonStyle = null;
-			// Stays set until a caller clears it with SetScreenDimensionChangedFlag, which despite
-			// its name resets the flag to false.
+			// Stays set until a caller clears it with ClearScreenDimensionChangedFlag.
 			this._screenDimensionsChanged = true;
 		}
 	}
@@ -285,8 +284,8 @@ public class Appearance : MonoBehaviour
 		{
 			this.BuffsButtonStyle = new GUIStyle();
 			this.BuffsButtonStyle.font = this.Font;
-			this.BuffsButtonStyle.fixedWidth = (float)this.BuffButtonWidth;
-			this.BuffsButtonStyle.fixedHeight = (float)this.BuffButtonHeight;
+			this.BuffsButtonStyle.fixedWidth = this.BuffButtonWidth;
+			this.BuffsButtonStyle.fixedHeight = this.BuffButtonHeight;
 			this.BuffsButtonStyle.fontSize = Math.Min(this.ScreenWidth, this.ScreenHeight) / 20;
 			this.BuffsButtonStyle.wordWrap = true;
 			this.BuffsButtonStyle.alignment = TextAnchor.MiddleCenter;
@@ -303,8 +302,8 @@ public class Appearance : MonoBehaviour
 			this.DifficultyButtonStyle.hover.textColor = Color.white;
 			this.DifficultyButtonStyle.fontSize = Math.Min(this.ScreenWidth, this.ScreenHeight) / 8;
 			this.DifficultyButtonStyle.alignment = TextAnchor.MiddleCenter;
-			this.DifficultyButtonStyle.fixedWidth = (float)this.ScreenWidth;
-			this.DifficultyButtonStyle.fixedHeight = (float)(this.ScreenHeight / 6);
+			this.DifficultyButtonStyle.fixedWidth = this.ScreenWidth;
+			this.DifficultyButtonStyle.fixedHeight = this.ScreenHeight / 6;
 		}
 		if (this.DifficultyLockedButtonStyle == null)
 		{
@@ -316,11 +315,11 @@ public class Appearance : MonoBehaviour
 		}
 		if (this.WonLevelButtonStyle == null)
 		{
-			Color32 textColor2 = new Color32(0, 0, 0, 191);
+			Color32 textColor = new Color32(0, 0, 0, 191);
 			this.WonLevelButtonStyle = new GUIStyle(GUI.skin.label);
-			this.WonLevelButtonStyle.normal.textColor = textColor2;
-			this.WonLevelButtonStyle.active.textColor = textColor2;
-			this.WonLevelButtonStyle.hover.textColor = textColor2;
+			this.WonLevelButtonStyle.normal.textColor = textColor;
+			this.WonLevelButtonStyle.active.textColor = textColor;
+			this.WonLevelButtonStyle.hover.textColor = textColor;
 			this.WonLevelButtonStyle.fontSize = 22;
 			this.WonLevelButtonStyle.alignment = TextAnchor.MiddleCenter;
 			this.WonLevelButtonStyle.font = this.Font;
@@ -371,8 +370,8 @@ public class Appearance : MonoBehaviour
 			// sized to 70% of that height, so both follow the score font.
 			this.ScoreHeight = (int)this.ScoreTextStyle.CalcSize(new GUIContent("100")).y;
 			this.PauseButtonStyle = new GUIStyle();
-			this.PauseButtonStyle.fixedWidth = (float)this.ScoreHeight * 0.7f;
-			this.PauseButtonStyle.fixedHeight = (float)this.ScoreHeight * 0.7f;
+			this.PauseButtonStyle.fixedWidth = this.ScoreHeight * 0.7f;
+			this.PauseButtonStyle.fixedHeight = this.ScoreHeight * 0.7f;
 		}
 		if (this.CompletedLevelsTextStyle == null)
 		{
@@ -423,31 +422,31 @@ public class Appearance : MonoBehaviour
 	}
 	public float GetItemSize()
 	{
-		return (float)this.BuffButtonWidth / 1.25f;
+		return this.BuffButtonWidth / 1.25f;
 	}
 	public bool HasScreenDimensionChanged()
 	{
 		return this._screenDimensionsChanged;
 	}
-	public void SetScreenDimensionChangedFlag()
+	public void ClearScreenDimensionChangedFlag()
 	{
 		this._screenDimensionsChanged = false;
 	}
 	public Rect GetScreenRect()
 	{
-		return new Rect(0f, 0f, (float)this.ScreenWidth, (float)this.ScreenHeight);
+		return new Rect(0f, 0f, this.ScreenWidth, this.ScreenHeight);
 	}
 	public Rect GetMenuWindowRect()
 	{
 		Rect screenRect = this.GetScreenRect();
 		screenRect.x = 0f;
 		// Centres a block of four navigation buttons and five paddings vertically on the screen.
-		screenRect.y = (float)(this.ScreenHeight / 2 - (4 * this.NavigationButtonHeight + 5 * this.Padding) / 2);
+		screenRect.y = this.ScreenHeight / 2 - (4 * this.NavigationButtonHeight + 5 * this.Padding) / 2;
 		return screenRect;
 	}
 	public Rect GetThreeQuatersOfScreenRect()
 	{
-		return new Rect((float)(this.ScreenWidth / 8), (float)(this.ScreenHeight / 8), (float)(3 * this.ScreenWidth / 4), (float)(3 * this.ScreenHeight / 4));
+		return new Rect(this.ScreenWidth / 8, this.ScreenHeight / 8, 3 * this.ScreenWidth / 4, 3 * this.ScreenHeight / 4);
 	}
 	public Rect GetThreeQuatersOfScreenWindowRect()
 	{
@@ -456,26 +455,26 @@ public class Appearance : MonoBehaviour
 	}
 	public Rect GetSecondHalfOfScreenRect()
 	{
-		int num = this.ScreenHeight / 4;
-		return new Rect(0f, (float)(3 * num - this.NavigationButtonHeight), (float)this.ScreenWidth, (float)(num - this.NavigationButtonHeight));
+		int quarterHeight = this.ScreenHeight / 4;
+		return new Rect(0f, 3 * quarterHeight - this.NavigationButtonHeight, this.ScreenWidth, quarterHeight - this.NavigationButtonHeight);
 	}
 	public Rect GetMiddleFourSixthsOfScreenRect()
 	{
-		int num = this.ScreenHeight / 6;
-		return new Rect(0f, (float)num, (float)this.ScreenWidth, (float)(4 * num));
+		int sixthHeight = this.ScreenHeight / 6;
+		return new Rect(0f, sixthHeight, this.ScreenWidth, 4 * sixthHeight);
 	}
 	public Rect GetTempleRect()
 	{
 		// Fractions of the screen height that bound the temple band. For example, on a
 		// 1136-pixel-tall screen it spans about y 231 to 715.
-		float num = 0.203125f * (float)this.ScreenHeight;
-		float num2 = 0.6295573f * (float)this.ScreenHeight;
-		return new Rect(0f, num, (float)this.ScreenWidth, num2 - num);
+		float top = 0.203125f * this.ScreenHeight;
+		float bottom = 0.6295573f * this.ScreenHeight;
+		return new Rect(0f, top, this.ScreenWidth, bottom - top);
 	}
 	public Rect GetCloseButtonRect()
 	{
 		int size = this.ScreenWidth / 8;
-		return new Rect((float)(3 * this.ScreenWidth / 4 - size), (float)(this.ScreenHeight / 16 - size + this.Padding * 2), (float)size, (float)size);
+		return new Rect(3 * this.ScreenWidth / 4 - size, this.ScreenHeight / 16 - size + this.Padding * 2, size, size);
 	}
 	/// <summary>
 	/// Scales a font size from a 320-wide reference by the live screen width. For example, 24 on a
@@ -483,7 +482,7 @@ public class Appearance : MonoBehaviour
 	/// </summary>
 	public int ScaledFontSize(int fontSize)
 	{
-		return (int)((float)fontSize / 320f * (float)Screen.width);
+		return (int)(fontSize / 320f * Screen.width);
 	}
 	public Rect ScaledRect(Rect rect)
 	{
@@ -495,12 +494,12 @@ public class Appearance : MonoBehaviour
 	}
 	public float ScaledWidth(float width)
 	{
-		return width / 320f * (float)Screen.width;
+		return width / 320f * Screen.width;
 	}
 	public float ScaledHeight(float height)
 	{
 		// Height uses a 568 reference while width uses 320, so scaled shapes stretch on screens
 		// with a different aspect ratio.
-		return height / 568f * (float)Screen.height;
+		return height / 568f * Screen.height;
 	}
 }
