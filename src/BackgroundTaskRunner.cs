@@ -24,9 +24,8 @@ public class BackgroundTaskRunner : MonoBehaviour
 		// Waits before the first request, and stops with the component's coroutines.
 		while(true) 
 		{ 
-			// The interval comes from REGEN_LIVES_MAX (5) read as minutes: 5 × 60 = 300 seconds;
-			// changing that constant changes this period.
-			yield return new WaitForSeconds((float)System.TimeSpan.FromMinutes(REGEN_LIVES_MAX).TotalSeconds);
+			// The interval is SCORE_REQUEST_SLEEP_TIMES (5) read as minutes: 5 × 60 = 300 seconds.
+			yield return new WaitForSeconds((float)System.TimeSpan.FromMinutes(SCORE_REQUEST_SLEEP_TIMES).TotalSeconds);
 
 			if (FB.IsLoggedIn)
 			{
