@@ -16,13 +16,13 @@ public class FacebookAppRequestsFromFriendsRequester
 	}
 	public void Request()
 	{
-		FB.API("me/apprequests", Facebook.HttpMethod.GET, new Facebook.FacebookDelegate(this.RequestAppRequestsFromFriends), null);
+		FB.API("me/apprequests", HttpMethod.GET, this.ParseAppRequestsFromFriends, null);
 	}
-	private void RequestAppRequestsFromFriends(FBResult r)
+	private void ParseAppRequestsFromFriends(FBResult r)
 	{
 		if (string.IsNullOrEmpty(r.Text) || !string.IsNullOrEmpty(r.Error))
 		{
-			UnityEngine.Debug.Log(string.Format("Failed to get app requests, error: {0}", r.Error));
+			Debug.Log(string.Format("Failed to get app requests, error: {0}", r.Error));
 			return;
 		}
 		Dictionary<string, object> response = Json.Deserialize(r.Text) as Dictionary<string, object>;

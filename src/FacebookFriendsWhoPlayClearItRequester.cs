@@ -11,24 +11,24 @@ using UnityEngine;
 public class FacebookFriendsWhoPlayClearItRequester
 {
 	private FacebookGameMetadata _gameData;
-	private FacebookFriendsWhoPlayClearItRequester.RetrievedFriendsWhoPlayClearItCallback _callback;
+	private RetrievedFriendsWhoPlayClearItCallback _callback;
 	public delegate void RetrievedFriendsWhoPlayClearItCallback();
-	public FacebookFriendsWhoPlayClearItRequester(FacebookGameMetadata gameData, FacebookFriendsWhoPlayClearItRequester.RetrievedFriendsWhoPlayClearItCallback callback)
+	public FacebookFriendsWhoPlayClearItRequester(FacebookGameMetadata gameData, RetrievedFriendsWhoPlayClearItCallback callback)
 	{
 		this._gameData = gameData;
 		this._callback = callback;
 	}
 	public void Request()
 	{
-		FB.API("me/friends?fields=installed,first_name&limit=5000", Facebook.HttpMethod.GET, new Facebook.FacebookDelegate(this.RequestFriendsWhoPlayClearIt), null);
+		FB.API("me/friends?fields=installed,first_name&limit=5000", HttpMethod.GET, this.ParseFriendsWhoPlayClearIt, null);
 	}
-	private void RequestFriendsWhoPlayClearIt(FBResult r)
+	private void ParseFriendsWhoPlayClearIt(FBResult r)
 	{
 		// An empty body is treated the same as an error, and the callback is not invoked either
 		// way.
 		if (string.IsNullOrEmpty(r.Text) || !string.IsNullOrEmpty(r.Error))
 		{
-			UnityEngine.Debug.Log(string.Format("Failed to get friends who play Monumental, error: {0}", r.Error));
+			Debug.Log(string.Format("Failed to get friends who play Monumental, error: {0}", r.Error));
 			return;
 		}
 		List<FacebookUser> friends = new List<FacebookUser>();
@@ -55,7 +55,7 @@ public class FacebookFriendsWhoPlayClearItRequester
 		}
 		// An empty friend list leaves the metadata untouched and skips the callback, so no scores
 		// or pictures are requested.
-		if (friends.Any<FacebookUser>())
+		if (friends.Any())
 		{
 			this._gameData.SetFriendsThatPlayClearIt(friends);
 			this._callback();

@@ -30,8 +30,7 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 	}
 	public void Request()
 	{
-		FacebookFriendsWhoPlayClearItRequester facebookFriendsWhoPlayClearItRequester = new FacebookFriendsWhoPlayClearItRequester(this._gameData, new FacebookFriendsWhoPlayClearItRequester.RetrievedFriendsWhoPlayClearItCallback(this.OnRetrievedFriendsWhoPlayClearIt));
-		facebookFriendsWhoPlayClearItRequester.Request();
+		new FacebookFriendsWhoPlayClearItRequester(this._gameData, this.OnRetrievedFriendsWhoPlayClearIt).Request();
 	}
 	/// <summary>
 	/// The batch executor coroutine starts before any request is queued; scores, pictures and
@@ -40,11 +39,10 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 	private void OnRetrievedFriendsWhoPlayClearIt()
 	{
 		this._gameData.AddCurrentUserToFBIds();
-		base.StartCoroutine(this._fbBatchExecutor.Execute(new FacebookBatchRequestExecutor.BatchRequestCallback(this.ParseResponseJsonFromFacebook)));
+		base.StartCoroutine(this._fbBatchExecutor.Execute(this.ParseResponseJsonFromFacebook));
 		this.RequestScores();
 		IEnumerable<string> friendsWhoPlayClearItFacebookIds = this._gameData.GetFriendsWhoPlayClearItFacebookIds();
-		Func<string, string> selector = (string uid) => string.Format(PROFILE_PICTURE_REQUEST_FORMAT, uid);
-		List<string> batchRequests = friendsWhoPlayClearItFacebookIds.Select(selector).ToList<string>();
+		List<string> batchRequests = friendsWhoPlayClearItFacebookIds.Select(uid => string.Format(PROFILE_PICTURE_REQUEST_FORMAT, uid)).ToList();
 		this._fbBatchExecutor.AddAll(batchRequests);
 		new FacebookAppRequestsFromFriendsRequester(this._gameData).Request();
 	}
@@ -53,10 +51,9 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 		IEnumerable<string> friendsWhoPlayClearItFacebookIds = this._gameData.GetFriendsWhoPlayClearItFacebookIds();
 		// The current user's own level objects are read directly, while friends are read through
 		// their beat actions, up to 500 per page.
-		Func<string, string> selector = (string uid) => uid.Equals(FB.UserId)
+		List<string> scoreObjectsPerFriend = friendsWhoPlayClearItFacebookIds.Select(uid => uid.Equals(FB.UserId)
 			? string.Format("{0}/objects/clearitapp:level?fields=data", FB.UserId)
-			: string.Format("{0}/clearitapp:beat?limit=500&fields=data,from", uid);
-		List<string> scoreObjectsPerFriend = friendsWhoPlayClearItFacebookIds.Select(selector).ToList<string>();
+			: string.Format("{0}/clearitapp:beat?limit=500&fields=data,from", uid)).ToList();
 		this._fbBatchExecutor.AddAll(scoreObjectsPerFriend);
 	}
 	/// <summary>
@@ -129,7 +126,7 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 									if (!this._facebookLevelObjectIdToUserId.ContainsKey(levelObjectId))
 									{
 										this._facebookLevelObjectIdToUserId.Add(levelObjectId, fbUserId);
-										this._fbBatchExecutor.Add(relativeUrl, Facebook.HttpMethod.GET);
+										this._fbBatchExecutor.Add(relativeUrl, HttpMethod.GET);
 									}
 								}
 								else if (dictNode.ContainsKey("id"))
@@ -152,8 +149,8 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 									// Batch entries take relative URLs, so the absolute next link
 									// has its host prefix removed before it is queued as another
 									// page.
-									string relativeUrl2 = pagingUrl.Replace("https://graph.facebook.com/", string.Empty);
-									this._fbBatchExecutor.Add(relativeUrl2, Facebook.HttpMethod.GET);
+									string relativeUrl = pagingUrl.Replace("https://graph.facebook.com/", string.Empty);
+									this._fbBatchExecutor.Add(relativeUrl, HttpMethod.GET);
 								}
 							}
 						}
@@ -161,7 +158,6 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 				}
 			}
 		}
-		yield break;
 	}
 	private IEnumerator DownloadPicture(string url, string fbId)
 	{
@@ -173,7 +169,6 @@ public class FacebookGameMetadataRequester : MonoBehaviour
 			image = this.Circular(image);
 			this._gameData.SetProfilePicture(fbId, image);
 		}
-		yield break;
 	}
 	/// <summary>
 	/// Copies the colour from the photo and the alpha from the mask, pixel by pixel. The mask has
