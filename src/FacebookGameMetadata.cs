@@ -267,7 +267,7 @@ public class FacebookGameMetadata : MonoBehaviour
         if (_facebookFriends[f.UserId].ProfilePicture == null)
         {
             // Queues the picture fetch through the batch executor rather than calling directly.
-            _fbBatchExecutor.Add(string.Format("{0}/?fields=picture", f.UserId), HttpMethod.GET);
+            _fbBatchExecutor.Add(string.Format(FacebookGameMetadataRequester.PROFILE_PICTURE_REQUEST_FORMAT, f.UserId), HttpMethod.GET);
         }
     }
 

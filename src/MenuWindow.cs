@@ -141,9 +141,6 @@ public abstract class MenuWindow : MonoBehaviour
         {
             // At 0.35 s duration, progress grows by about 2.86 per second, finishing in 0.35 s.
             progress += 1.0f / windowAnimationDuration * Time.deltaTime;
-            // Computed but unused; the position below moves linearly with progress.
-            float windowProgress = Mathf.SmoothStep(0f, 1.0f, progress);
-            
 
             Vector2 start = _isReversing ? windowEndCenter : windowStartCenter;
             Vector2 end = _isReversing ? windowStartCenter : windowEndCenter;

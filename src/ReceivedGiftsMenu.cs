@@ -152,7 +152,6 @@ public class ReceivedGiftsMenu : MenuWindow
                             {
                                 PlayerPreferences.AddChangeColour(1);
                             }
-                            return;
                         }, (Dictionary<string, string>)null);
                     }
 

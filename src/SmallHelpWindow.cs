@@ -61,14 +61,14 @@ public abstract class SmallHelpWindow : MonoBehaviour {
 		// Centered horizontally but placed a quarter of the spare height from the top, so the
 		// panel sits above the screen's middle.
 		this._referenceFrame = new Rect((Screen.width - referenceWidth) / 2, (Screen.height - referenceHeight) / 4, referenceWidth, referenceHeight);
-        this._screenFrame = new Rect(0.0f, 0.0f, (float)Screen.width, (float)Screen.height);
+        this._screenFrame = new Rect(0.0f, 0.0f, Screen.width, Screen.height);
 
 		this._windowFrame = new Rect(0.0f, 0.0f, 320.0f, 145.0f);
         this._windowFrame.center = new Vector2(this._referenceFrame.center.x, this._referenceFrame.center.y);
 
 		// Full screen width and window height, sharing the window's center, so the background
 		// strip spans the screen behind the window.
-		this._panelFrame = new Rect(0.0f, 0.0f, (float)Screen.width, this._windowFrame.height);
+		this._panelFrame = new Rect(0.0f, 0.0f, Screen.width, this._windowFrame.height);
 		this._panelFrame.center = new Vector2(this._referenceFrame.center.x, this._referenceFrame.center.y);
 	}
 
@@ -82,7 +82,7 @@ public abstract class SmallHelpWindow : MonoBehaviour {
         // Uniform scale so the 320x568 reference layout fits both ways; e.g. a 640x1136 screen
         // gives min(2, 2) = 2, and a wider screen is limited by its height.
         float rt = Mathf.Min(Screen.width/referenceWidth, Screen.height/referenceHeight);
-        GUIUtility.ScaleAroundPivot (new Vector2(rt, rt), new Vector2((int)Screen.width/2, (int)Screen.height/2)); 
+        GUIUtility.ScaleAroundPivot (new Vector2(rt, rt), new Vector2(Screen.width/2, Screen.height/2)); 
 
       GUI.DrawTexture(_panelFrame, this._windowTexture);
       GUI.Window(0, this._windowFrame, this.DrawWindow, string.Empty, this._windowStyle);

@@ -21,13 +21,13 @@ public class TutorialWindow : SmallHelpWindow
 	public bool IsTutorialActive { get; set; }
 	public Action SignInToFacebookTapped { get; set; }
 
-	private TutorialMessage[] _messagesPart1 = new TutorialMessage[2]
+	private TutorialMessage[] _messagesPart1 = new TutorialMessage[]
 	{ 
 		new TutorialMessage { Message = "Clear all the blocks!" },
 		new TutorialMessage { Message = "Tap a block in a group of 2 or more of the same colour." }
 	};
 
-	private TutorialMessage[] _messagesPart2 = new TutorialMessage[1]
+	private TutorialMessage[] _messagesPart2 = new TutorialMessage[]
 	{ 
 		new TutorialMessage { Message = "Clearing blocks earns points! The more blocks you clear together, the higher the score." }
 	};
@@ -65,7 +65,7 @@ public class TutorialWindow : SmallHelpWindow
 
 		// Part 3 is built here rather than in a field initializer because its entries use the
 		// icons loaded above.
-		_messagesPart3 = new TutorialMessage[6]
+		_messagesPart3 = new TutorialMessage[]
 		{ 
 			new TutorialMessage { Message = "Helpers can be used to aid your progress through the game" },
 			new TutorialMessage { Message = "Shuffle rearranges the blocks around the grid", Icon = _shuffleIcon },

@@ -119,13 +119,6 @@ namespace UnityEngine
 		{
 			return Math.Min(a, b);
 		}
-
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Math.Clamp(t, 0f, 1f);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 	}
 
 	public enum TextAnchor
