@@ -17,11 +17,11 @@ public static class LogEvents
         FB.AppEvents.LogEvent(name, value == null ? null : (float?)float.Parse(value.ToString()), data);
     }
 
-    public static void LogEvent(string paramName, string eventName)
+    public static void LogEvent(string eventName, string value)
     {
         var data = new Dictionary<string, object>();
-        data.Add(paramName, eventName);
-        LogEvent(paramName, null, data);
+        data.Add(eventName, value);
+        LogEvent(eventName, null, data);
     }
 
     public static void PostScore(string levelInfo)
