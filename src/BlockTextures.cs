@@ -17,7 +17,7 @@ public class BlockTextures : MonoBehaviour {
 	#endregion
 	#region monobehaviour
 	private static Texture2D [] _cyanBlockTextures = null;
-	private static System.Random Randomizer = new System.Random((int)System.DateTime.Now.Ticks);
+	private static System.Random _randomizer = new System.Random((int)System.DateTime.Now.Ticks);
 	private void Start()
 	{
 		
@@ -48,27 +48,27 @@ public class BlockTextures : MonoBehaviour {
 		
 		if( color == 1)
 		{
-			return _redBlockTextures.ElementAt(Randomizer.Next(0, _redBlockTextures.Length));
+			return _redBlockTextures.ElementAt(_randomizer.Next(0, _redBlockTextures.Length));
 		}
 		else if(color == 2)
 		{
-			return _cyanBlockTextures.ElementAt(Randomizer.Next(0, _cyanBlockTextures.Length));
+			return _cyanBlockTextures.ElementAt(_randomizer.Next(0, _cyanBlockTextures.Length));
 		}
 		else if(color == 3)
 		{
-			return _greenBlockTextures.ElementAt(Randomizer.Next(0, _greenBlockTextures.Length));
+			return _greenBlockTextures.ElementAt(_randomizer.Next(0, _greenBlockTextures.Length));
 		}
 		else if(color == 4)
 		{
-			return _yellowBlockTextures.ElementAt(Randomizer.Next(0, _yellowBlockTextures.Length));
+			return _yellowBlockTextures.ElementAt(_randomizer.Next(0, _yellowBlockTextures.Length));
 		}
 		else if(color == 5)
 		{
-			return _orangeBlockTextures.ElementAt(Randomizer.Next(0, _orangeBlockTextures.Length));
+			return _orangeBlockTextures.ElementAt(_randomizer.Next(0, _orangeBlockTextures.Length));
 		}
 		else if(color == 6)
 		{
-			return _purpleBlockTextures.ElementAt(Randomizer.Next(0, _purpleBlockTextures.Length));
+			return _purpleBlockTextures.ElementAt(_randomizer.Next(0, _purpleBlockTextures.Length));
 		}
 		
 		return null;
